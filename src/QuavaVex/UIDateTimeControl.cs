@@ -6,6 +6,11 @@ namespace QuavaVex
 {
     public class UIDateTimeControl : UIDropDownItem
     {
+        public UIDateTimeControl()
+        {
+            InitializeComponent();
+        }
+
         private System.ComponentModel.IContainer components = null;
 
         protected override void Dispose(bool disposing)

@@ -167,7 +167,7 @@ namespace ShadowDrawing
 
 		internal static Rectangle TransformBounds(object pen, Rectangle bounds)
 		{
-			return ((PenWrapper)pen).AdjustBounds(bounds);
+			return ((PenWrapper)pen).GetBorderBounds(bounds);
 		}
 
 		internal static Rectangle InflateBounds(Rectangle bounds, int shadowSize)
@@ -257,12 +257,12 @@ namespace ShadowDrawing
 
 		internal static bool IsStyleActive(object pen)
 		{
-			return ((PenWrapper)pen).get_IsEnabled();
+			return ((PenWrapper)pen).IsEnabled;
 		}
 
 		internal static object GetStyleBrush(object pen)
 		{
-			return ((PenWrapper)pen).get_Pen();
+			return ((PenWrapper)pen).Pen;
 		}
 
 		internal static void DrawGraphicsPath(object graphics, object pen, object path)
