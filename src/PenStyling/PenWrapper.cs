@@ -8,7 +8,7 @@ namespace PenStyling
     /// Wraps a pen so that its stroke lies centered on, inside or outside a path.
     /// 中文：包装画笔，使描边位于路径中间、内侧或外侧。
     /// </summary>
-    internal partial class PenWrapper : System.IDisposable
+    internal partial class PenWrapper : IDisposable
     {
         /// <summary>
         /// Compound array pattern for the current stroke mode.
@@ -22,7 +22,7 @@ namespace PenStyling
                 {
                     // The same array is rewritten and returned every time, so a caller holding it
                     // sees later mode changes.
-                    patternCache = new float[2];//基本为两个值模式 直接分配 //Basic mode for two values The allocation
+                    patternCache = new float[2];//基本为两个值模式 直接分配 (two values, allocated once)
                 }
                 // Each pattern keeps a band half the pen's width. 0.25 to 0.75 straddles the
                 // outline; the other two patterns take one half of the pen's width each.
@@ -58,7 +58,7 @@ namespace PenStyling
         {
             // The cast applies to Width before the division, so this is integer division. A width
             // of 5 gives 2.
-            get { return (int)(Pen).Width / 2; }
+            get { return (int)Pen.Width / 2; }
             // Setting 3 gives a pen width of 6, which keeps the doubled-width rule.
             set { Pen.Width = value * 2; }
         }
@@ -111,10 +111,10 @@ namespace PenStyling
         }
 
         /// <summary>
-        /// Enabled flag value.
-        /// 中文：启用标记值。
+        /// Draw the stroke before the fill, so that the fill covers its inner part.
+        /// 中文：先于填充绘制描边，使填充覆盖其内侧部分。
         /// </summary>
-        public bool IsEnabled { get; set; }
+        public bool DrawUnderFill { get; set; }
 
         /// <summary>
         /// Inflate a rectangle by the part of the stroke that lies outside it.
@@ -122,18 +122,15 @@ namespace PenStyling
         /// </summary>
         public Rectangle GetBorderBounds(Rectangle rect)
         {
-            Rectangle result;
             if (IsVisible() && mode != StrokeMode.Inside)
             {
                 // A centred stroke pokes out by half the visible width, rounded up. HalfWidth 3
                 // gives ceil(1.5) = 2. An outside stroke pokes out by the full HalfWidth, and an
                 // inside stroke or an invisible one leaves the rectangle unchanged.
-                int b = (mode == StrokeMode.Center) ? (int)Math.Ceiling((double)(HalfWidth / 2d)) : HalfWidth;
-                rect.Inflate(b, b);
-                result = rect;
+                int outset = (mode == StrokeMode.Center) ? (int)Math.Ceiling(HalfWidth / 2d) : HalfWidth;
+                rect.Inflate(outset, outset);
             }
-            else result = rect;
-            return result;
+            return rect;
         }
 
 
@@ -176,7 +173,7 @@ namespace PenStyling
         /// Check whether an object is a wrapper whose stroke would draw anything.
         /// 中文：判断对象是否为会绘制内容的包装器。
         /// </summary>
-        public static bool IsVisibleOrNull(object a) => a != null && ((PenWrapper)a).IsVisible();
+        public static bool IsNotNullAndVisible(object pen) => pen != null && ((PenWrapper)pen).IsVisible();
         /// <summary>
         /// Release the wrapped pen.
         /// 中文：释放被包装的画笔。

@@ -23,7 +23,7 @@ namespace ShadowDrawing
 		{
 			if (pen != null)
 			{
-				bounds = GraphicsHelper.TransformBounds(pen, bounds);
+				bounds = GraphicsHelper.GetBorderBounds(pen, bounds);
 			}
 			Rectangle shadow = GraphicsHelper.InflateBounds(bounds, shadowSize);
 			shadow.Offset(offsetX, offsetY);
@@ -49,7 +49,7 @@ namespace ShadowDrawing
 				hDC = GraphicsHelper.GetDC(IntPtr.Zero);
 				graphics = (Graphics)GraphicsHelper.GraphicsFromHdc(hDC);
 				GraphicsHelper.SetPixelOffsetMode(graphics, PixelOffsetMode.HighQuality);
-				return GraphicsHelper.MeasureString2(graphics, text, font, layoutArea, format);
+				return GraphicsHelper.MeasureString(graphics, text, font, layoutArea, format);
 			}
 			finally
 			{
@@ -79,18 +79,18 @@ namespace ShadowDrawing
 				GraphicsHelper.AddRectanglePath(graphicsPath, bounds);
 				return graphicsPath;
 			}
-			int num = radius * 2;
-			Rectangle rectangle = new Rectangle(bounds.X, bounds.Y, num, num);
+			int diameter = radius * 2;
+			Rectangle rectangle = new Rectangle(bounds.X, bounds.Y, diameter, diameter);
 			// Corners are added clockwise from top-left. Each arc's box is moved along one axis
 			// only, so the order of the assignments matters.
 			GraphicsHelper.AddArcToPath(graphicsPath, rectangle, 180f, 90f);
-			rectangle.X = bounds.X + bounds.Width - num;
+			rectangle.X = bounds.X + bounds.Width - diameter;
 			GraphicsHelper.AddArcToPath(graphicsPath, rectangle, 270f, 90f);
-			rectangle.Y = bounds.Y + bounds.Height - num;
+			rectangle.Y = bounds.Y + bounds.Height - diameter;
 			GraphicsHelper.AddArcToPath(graphicsPath, rectangle, 0f, 90f);
 			rectangle.X = bounds.X;
 			GraphicsHelper.AddArcToPath(graphicsPath, rectangle, 90f, 90f);
-			GraphicsHelper.CloseFigure2(graphicsPath);
+			GraphicsHelper.CloseFigure(graphicsPath);
 			return graphicsPath;
 		}
 
@@ -149,23 +149,23 @@ namespace ShadowDrawing
 
 		public static void PaintPath(object graphics, object path, Brush brush = null, PenWrapper pen = null)
 		{
-			// When the pen's IsEnabled is true, the outline is drawn before the fill, so the fill
+			// When the pen's DrawUnderFill is true, the outline is drawn before the fill, so the fill
 			// covers its inner half. Otherwise the outline is drawn on top after the fill.
-			if (pen != null && GraphicsHelper.HasStyle(pen) && GraphicsHelper.IsStyleActive(pen))
+			if (pen != null && GraphicsHelper.IsPenVisible(pen) && GraphicsHelper.IsDrawnUnderFill(pen))
 			{
-				GraphicsHelper.DrawGraphicsPath(graphics, GraphicsHelper.GetStyleBrush(pen), path);
+				GraphicsHelper.DrawGraphicsPath(graphics, GraphicsHelper.GetPen(pen), path);
 			}
 			if (brush != null)
 			{
 				GraphicsHelper.FillGraphicsPath(graphics, brush, path);
 			}
-			if (pen != null && GraphicsHelper.HasStyle(pen) && !GraphicsHelper.IsStyleActive(pen))
+			if (pen != null && GraphicsHelper.IsPenVisible(pen) && !GraphicsHelper.IsDrawnUnderFill(pen))
 			{
-				GraphicsHelper.DrawGraphicsPath(graphics, GraphicsHelper.GetStyleBrush(pen), path);
+				GraphicsHelper.DrawGraphicsPath(graphics, GraphicsHelper.GetPen(pen), path);
 			}
 		}
 
-		internal static Rectangle TransformBounds(object pen, Rectangle bounds)
+		internal static Rectangle GetBorderBounds(object pen, Rectangle bounds)
 		{
 			return ((PenWrapper)pen).GetBorderBounds(bounds);
 		}
@@ -190,7 +190,7 @@ namespace ShadowDrawing
 			((Graphics)graphics).PixelOffsetMode = mode;
 		}
 
-		internal static SizeF MeasureString2(object graphics, object text, object font, SizeF layoutArea, object format)
+		internal static SizeF MeasureString(object graphics, object text, object font, SizeF layoutArea, object format)
 		{
 			return ((Graphics)graphics).MeasureString((string)text, (Font)font, layoutArea, (StringFormat)format);
 		}
@@ -220,7 +220,7 @@ namespace ShadowDrawing
 			((GraphicsPath)path).AddArc(bounds, startAngle, sweepAngle);
 		}
 
-		internal static void CloseFigure2(object path)
+		internal static void CloseFigure(object path)
 		{
 			((GraphicsPath)path).CloseFigure();
 		}
@@ -250,17 +250,17 @@ namespace ShadowDrawing
 			((IDisposable)value).Dispose();
 		}
 
-		internal static bool HasStyle(object pen)
+		internal static bool IsPenVisible(object pen)
 		{
-			return PenWrapper.IsVisibleOrNull(pen);
+			return PenWrapper.IsNotNullAndVisible(pen);
 		}
 
-		internal static bool IsStyleActive(object pen)
+		internal static bool IsDrawnUnderFill(object pen)
 		{
-			return ((PenWrapper)pen).IsEnabled;
+			return ((PenWrapper)pen).DrawUnderFill;
 		}
 
-		internal static object GetStyleBrush(object pen)
+		internal static object GetPen(object pen)
 		{
 			return ((PenWrapper)pen).Pen;
 		}

@@ -52,16 +52,16 @@ namespace QuavaVex.Tests
         }
 
         [Fact]
-        public void PaintPath_OutlineGoesUnderTheFillWhenEnabledAndOverItOtherwise()
+        public void PaintPath_OutlineGoesUnderTheFillWhenDrawUnderFillAndOverItOtherwise()
         {
             var shape = new Rectangle(10, 10, 40, 40);
-            foreach (var enabled in new[] { true, false })
+            foreach (var underFill in new[] { true, false })
             {
-                using (var pen = new PenWrapper(new Pen(Color.Red, 2)) { IsEnabled = enabled })
+                using (var pen = new PenWrapper(new Pen(Color.Red, 2)) { DrawUnderFill = underFill })
                 using (var bitmap = Draw(g => GraphicsHelper.DrawRoundedRect(g, shape, Brushes.Blue, pen)))
                 {
                     Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(9, 30).ToArgb());
-                    Assert.Equal((enabled ? Color.Blue : Color.Red).ToArgb(), bitmap.GetPixel(11, 30).ToArgb());
+                    Assert.Equal((underFill ? Color.Blue : Color.Red).ToArgb(), bitmap.GetPixel(11, 30).ToArgb());
                     Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(30, 30).ToArgb());
                 }
             }
@@ -149,7 +149,7 @@ namespace QuavaVex.Tests
             using (var thin = new PenWrapper(new Pen(Color.Black, 0.2f)))
             {
                 Assert.False(thin.IsVisible());
-                Assert.False(PenWrapper.IsVisibleOrNull(null));
+                Assert.False(PenWrapper.IsNotNullAndVisible(null));
                 Assert.Equal(new Rectangle(1, 1, 5, 5), thin.GetBorderBounds(new Rectangle(1, 1, 5, 5)));
             }
         }
