@@ -17,7 +17,7 @@ namespace QuavaVex.Properties {
         ///   Returns the cached ResourceManager instance used by this class.
         /// </summary>
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Resources.ResourceManager ResourceStore {
+        internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
                     global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("QuavaVex.Properties.Resources", typeof(Resources).Assembly);
@@ -38,39 +38,39 @@ namespace QuavaVex.Properties {
         ///   Overrides the current thread's CurrentUICulture property for all
         ///   resource lookups using this strongly typed resource class.
         /// </summary>
-        internal static void SetCulture(object value) {
-            resourceCulture = (global::System.Globalization.CultureInfo)value;
+        internal static void SetCulture(global::System.Globalization.CultureInfo value) {
+            resourceCulture = value;
         }
         
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
-        internal static System.Drawing.Bitmap LoadBitmapFirst() {
-            object obj = ResourceStore.GetObject("close", resourceCulture);
+        internal static System.Drawing.Bitmap GetClose() {
+            object obj = ResourceManager.GetObject("close", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
-        internal static System.Drawing.Bitmap LoadBitmapSecond() {
-            object obj = ResourceStore.GetObject("location", resourceCulture);
+        internal static System.Drawing.Bitmap GetLocation() {
+            object obj = ResourceManager.GetObject("location", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
-        internal static System.Drawing.Bitmap LoadBitmapThird() {
-            object obj = ResourceStore.GetObject("max", resourceCulture);
+        internal static System.Drawing.Bitmap GetMax() {
+            object obj = ResourceManager.GetObject("max", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
-        internal static System.Drawing.Bitmap LoadBitmapFourth() {
-            object obj = ResourceStore.GetObject("image4", resourceCulture);
+        internal static System.Drawing.Bitmap GetImage4() {
+            object obj = ResourceManager.GetObject("image4", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
@@ -79,7 +79,7 @@ namespace QuavaVex.Properties {
         /// </summary>
         internal static System.Drawing.Bitmap Menu {
             get {
-                object obj = ResourceStore.GetObject("menu", resourceCulture);
+                object obj = ResourceManager.GetObject("menu", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -89,38 +89,38 @@ namespace QuavaVex.Properties {
         /// </summary>
         internal static string Name {
             get {
-                return ResourceStore.GetString("Name", resourceCulture);
+                return ResourceManager.GetString("Name", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
-        internal static System.Drawing.Bitmap LoadBitmapFifth() {
-            object obj = ResourceStore.GetObject("nos", resourceCulture);
+        internal static System.Drawing.Bitmap GetNos() {
+            object obj = ResourceManager.GetObject("nos", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
         /// <summary>
         ///   Looks up a localized string.
         /// </summary>
-        internal static string GetStringResource() {
-            return ResourceStore.GetString("ProductName", resourceCulture);
+        internal static string GetProductName() {
+            return ResourceManager.GetString("ProductName", resourceCulture);
         }
         
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
-        internal static System.Drawing.Bitmap LoadBitmapSixth() {
-            object obj = ResourceStore.GetObject("image6", resourceCulture);
+        internal static System.Drawing.Bitmap GetImage6() {
+            object obj = ResourceManager.GetObject("image6", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
-        internal static System.Drawing.Bitmap LoadBitmapSeventh() {
-            object obj = ResourceStore.GetObject("yes", resourceCulture);
+        internal static System.Drawing.Bitmap GetYes() {
+            object obj = ResourceManager.GetObject("yes", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
     }
