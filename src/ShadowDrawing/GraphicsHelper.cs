@@ -35,7 +35,7 @@ namespace ShadowDrawing
 			// A width of 0 or less gives a 0x0 layout area, which GDI+ treats as unbounded, so the
 			// text is measured on one line per line break. A positive width wraps at that width
 			// with an effectively unlimited height.
-			return GraphicsHelper.MeasureStringWithDc(text, font, new SizeF(width, (float)((width <= 0) ? 0 : 999999)), format);
+			return GraphicsHelper.MeasureStringWithDc(text, font, new SizeF(width, (width <= 0) ? 0 : 999999), format);
 		}
 
 		public static SizeF MeasureStringWithDc(object text, object font, SizeF layoutArea, StringFormat format = null)
@@ -47,7 +47,7 @@ namespace ShadowDrawing
 				// A null window handle gives the screen's device context, so measurement needs no
 				// control or existing Graphics.
 				hDC = GraphicsHelper.GetDC(IntPtr.Zero);
-				graphics = (Graphics)GraphicsHelper.GraphicsFromHdc(hDC);
+				graphics = GraphicsHelper.GraphicsFromHdc(hDC);
 				GraphicsHelper.SetPixelOffsetMode(graphics, PixelOffsetMode.HighQuality);
 				return GraphicsHelper.MeasureString(graphics, text, font, layoutArea, format);
 			}
@@ -107,7 +107,7 @@ namespace ShadowDrawing
 			Bitmap bitmap = null;
 			try
 			{
-				graphicsPath = (GraphicsPath)GraphicsHelper.GetRoundedPath(bounds, radius);
+				graphicsPath = GraphicsHelper.GetRoundedPath(bounds, radius);
 				bitmap = ShadowRenderer.CreateShadowBitmap(graphicsPath, shadowColor, shadowSize);
 				Rectangle shadowBounds = GraphicsHelper.InflateBounds(bounds, shadowSize);
 				shadowBounds.Offset(offsetX, offsetY);
@@ -133,7 +133,7 @@ namespace ShadowDrawing
 
 		public static void DrawRoundedRect(object graphics, Rectangle bounds, Brush brush = null, PenWrapper pen = null, int radius = 0)
 		{
-			GraphicsPath graphicsPath = (GraphicsPath)GraphicsHelper.GetRoundedPath(bounds, radius);
+			GraphicsPath graphicsPath = GraphicsHelper.GetRoundedPath(bounds, radius);
 			try
 			{
 				GraphicsHelper.PaintPath(graphics, graphicsPath, brush, pen);
@@ -180,7 +180,7 @@ namespace ShadowDrawing
 			return Rectangle.Union(first, second);
 		}
 
-		internal static object GraphicsFromHdc(IntPtr hdc)
+		internal static Graphics GraphicsFromHdc(IntPtr hdc)
 		{
 			return Graphics.FromHdc(hdc);
 		}
@@ -225,7 +225,7 @@ namespace ShadowDrawing
 			((GraphicsPath)path).CloseFigure();
 		}
 
-		internal static object GetRoundedPath(Rectangle bounds, int radius)
+		internal static GraphicsPath GetRoundedPath(Rectangle bounds, int radius)
 		{
 			return CreateRoundedRectanglePath(bounds, radius);
 		}
@@ -320,7 +320,7 @@ namespace ShadowDrawing
 					shadowPath = (GraphicsPath)ClonePath(path);
 					TransformPath(shadowPath, matrix);
 					brush = new SolidBrush(color);
-					graphics = (Graphics)GraphicsFromImage(bitmap);
+					graphics = GraphicsFromImage(bitmap);
 					SetSmoothingMode(graphics, SmoothingMode.HighQuality);
 					SetPixelOffset(graphics, PixelOffsetMode.HighQuality);
 					FillPathOnGraphics(graphics, brush, shadowPath);
@@ -355,7 +355,7 @@ namespace ShadowDrawing
 				{
 					// Locks as 32bpp ARGB so the blur can rely on 4 bytes per pixel with alpha
 					// last.
-					data = (BitmapData)LockBitmapBits(bitmap, new Rectangle(0, 0, GetImageWidth(bitmap), GetImageHeight(bitmap)), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
+					data = LockBitmapBits(bitmap, new Rectangle(0, 0, GetImageWidth(bitmap), GetImageHeight(bitmap)), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
 					// Two box passes give a softer falloff than one. Each pass spreads alpha by
 					// shadowSize, so two passes reach exactly the 2*shadowSize margin.
 					ApplyBlur(data, shadowSize, color);
@@ -509,7 +509,7 @@ namespace ShadowDrawing
 				((GraphicsPath)path).Transform((Matrix)matrix);
 			}
 
-			internal static object GraphicsFromImage(object image)
+			internal static Graphics GraphicsFromImage(object image)
 			{
 				return Graphics.FromImage((Image)image);
 			}
@@ -559,7 +559,7 @@ namespace ShadowDrawing
 				return ((Image)image).Height;
 			}
 
-			internal static object LockBitmapBits(object bitmap, Rectangle bounds, ImageLockMode mode, PixelFormat format)
+			internal static BitmapData LockBitmapBits(object bitmap, Rectangle bounds, ImageLockMode mode, PixelFormat format)
 			{
 				return ((Bitmap)bitmap).LockBits(bounds, mode, format);
 			}
